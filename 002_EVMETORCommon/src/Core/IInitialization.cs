@@ -1,0 +1,10 @@
+namespace EVMETOR.Core
+{
+    /// <summary>
+    /// 应用程序初始化
+    /// </summary>
+    public interface IInitialization
+    {
+        void Initialize();
+    }
+}
