@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using EVMETOR.DataConverter.Views;
-using EVMETOR.Toolkit.Web;
 using EVMETOR.DataConverter.ViewModels;
 using EVMETOR.DataConverter.Common;
 using System.Windows.Media;

@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using EVMETOR.Core;
 using DataConverter.Core;
-using EVMETOR.DataConverter.Properties;
 using EVMETOR.Toolkit;
 
 namespace EVMETOR.DataConverter.Startup

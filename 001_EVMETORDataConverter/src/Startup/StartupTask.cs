@@ -4,7 +4,6 @@
  */
 using System.Windows;
 using EVMETOR.Core;
-using EVMETOR.DataConverter.Properties;
 using EVMETOR.Toolkit.Helpers;
 using EVMETOR.Toolkit.Windows;
 using DataConverter.Core;

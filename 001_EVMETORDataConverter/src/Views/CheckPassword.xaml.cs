@@ -1,6 +1,5 @@
 using EVMETOR.Toolkit;
 using EVMETOR.Toolkit.Helpers;
-using EVMETOR.Toolkit.Web;
 using EVMETOR.Toolkit.Windows;
 using System;
 using System.Text;

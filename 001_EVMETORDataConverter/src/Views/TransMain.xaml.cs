@@ -4,7 +4,6 @@ using EVMETOR.Core;
 using EVMETOR.DataConverter.Common;
 using EVMETOR.DataConverter.ViewModels;
 using EVMETOR.Toolkit;
-using EVMETOR.Toolkit.Web;
 using EVMETOR.Toolkit.Windows;
 using System;
 using System.Collections.Generic;
