@@ -115,6 +115,11 @@ namespace EVMETOR.DataConverter.Views
         {
             PasswordBox passwordBox = (PasswordBox)sender;
 
+            if (passwordBox == this.txtTargetPassword)
+                ViewModel.TargetDB.DBPassWord = passwordBox.Password;
+            else
+                ViewModel.SourceDB.DBPassWord = passwordBox.Password;
+
             // After each change the caret is moved past the last character (length + 1).
             PasswordBoxBindingHelper.SetPasswordBoxSelection(passwordBox, passwordBox.Password.Length + 1, passwordBox.Password.Length + 1);
         }
