@@ -132,8 +132,8 @@ namespace EVMETOR.DataConverter.Common
         /// </summary>
         public void TransData()
         {
-            // Exceptions from any step are only logged; TransResponse then keeps the value from
-            // the last step that returned.
+            // An exception from any step is logged and ends the transfer with a failed
+            // TransResponse that carries the exception's message.
             try
             {
                 //检查数据
@@ -164,6 +164,7 @@ namespace EVMETOR.DataConverter.Common
             catch (Exception ex)
             {
                 Logger.Error(ex, "");
+                TransResponse = new ResponseInfo { Success = false, Message = ex.Message };
             }
         }
 
