@@ -237,10 +237,13 @@ namespace EVMETOR.DataConverter.Views
 
         private void CheckOhterAll_Click(object sender, RoutedEventArgs e)
         {
+            this.CheckStore.IsChecked = this.CheckOtherAll.IsChecked;
+            this.CheckBasePrice.IsChecked = this.CheckOtherAll.IsChecked;
         }
 
         private void CheckBoxOhter_Click(object sender, RoutedEventArgs e)
         {
+            this.CheckOtherAll.IsChecked = this.CheckStore.IsChecked == true && this.CheckBasePrice.IsChecked == true;
         }
 
         private void SetDataTypeList()
