@@ -154,25 +154,36 @@ namespace DataConverter.Core.Common
         }
 
         /// <summary>
-        /// 清除目标数据表的原有数据，从最后一个表开始
+        /// 对每个转换表执行一步，第一个失败的表结束该步并返回原因
         /// </summary>
-        public ResponseInfo ClearDB(ITransHelper helper)
+        private static ResponseInfo ForEachTable(ITransHelper helper, IEnumerable<TransTableInfo> tables, string failFormat, Action<TransTableInfo> step)
         {
-            foreach (var table in helper.TrasTableList.Values.Reverse())
+            foreach (var table in tables)
             {
                 try
                 {
-                    TargetDBHelper.ExecuteNonQuery("delete from " + table.TableName, CommandType.Text);
-                    helper.ReportMessage(string.Format("已清除目标数据表{0}", table.TableName));
+                    step(table);
                 }
                 catch (Exception ex)
                 {
                     helper.ReportErr(ex);
-                    return Fail("清除目标数据表{0}失败，原因:{1}", table.TableName, ex.Message);
+                    return Fail(failFormat, table.TableName, ex.Message);
                 }
             }
 
             return Succeed(string.Empty);
+        }
+
+        /// <summary>
+        /// 清除目标数据表的原有数据，从最后一个表开始
+        /// </summary>
+        public ResponseInfo ClearDB(ITransHelper helper)
+        {
+            return ForEachTable(helper, helper.TrasTableList.Values.Reverse(), "清除目标数据表{0}失败，原因:{1}", table =>
+            {
+                TargetDBHelper.ExecuteNonQuery("delete from " + table.TableName, CommandType.Text);
+                helper.ReportMessage(string.Format("已清除目标数据表{0}", table.TableName));
+            });
         }
 
         /// <summary>
@@ -180,24 +191,14 @@ namespace DataConverter.Core.Common
         /// </summary>
         public ResponseInfo InitTransData(ITransHelper helper)
         {
-            foreach (var table in helper.TrasTableList.Values)
+            return ForEachTable(helper, helper.TrasTableList.Values, "创建数据表{0}的转换视图失败，原因:{1}", table =>
             {
-                try
-                {
-                    string sql = string.Format("create view {0} as {1}", table.ViewName, table.SourceSQL);
-                    helper.ReportLog(sql);
-                    SourceDBHelper.ExecuteNonQuery("drop view if exists " + table.ViewName, CommandType.Text);
-                    SourceDBHelper.ExecuteNonQuery(sql, CommandType.Text);
-                    helper.ReportMessage(string.Format("已创建视图{0}", table.ViewName));
-                }
-                catch (Exception ex)
-                {
-                    helper.ReportErr(ex);
-                    return Fail("创建视图{0}失败，原因:{1}", table.ViewName, ex.Message);
-                }
-            }
-
-            return Succeed(string.Empty);
+                string sql = string.Format("create view {0} as {1}", table.ViewName, table.SourceSQL);
+                helper.ReportLog(sql);
+                SourceDBHelper.ExecuteNonQuery("drop view if exists " + table.ViewName, CommandType.Text);
+                SourceDBHelper.ExecuteNonQuery(sql, CommandType.Text);
+                helper.ReportMessage(string.Format("已创建视图{0}", table.ViewName));
+            });
         }
 
         /// <summary>
@@ -205,30 +206,25 @@ namespace DataConverter.Core.Common
         /// </summary>
         public ResponseInfo TransData(ITransHelper helper)
         {
-            foreach (var table in helper.TrasTableList.Values)
+            var response = ForEachTable(helper, helper.TrasTableList.Values, "转换数据表{0}失败，原因:{1}", table =>
             {
-                try
-                {
-                    var data = SourceDBHelper.ExecuteQueryAsDataTable("select * from " + table.ViewName, CommandType.Text);
-                    var columns = data.Columns.Cast<DataColumn>().Where(c => table.Columns.ContainsKey(c.ColumnName)).ToList();
+                var data = SourceDBHelper.ExecuteQueryAsDataTable("select * from " + table.ViewName, CommandType.Text);
+                var columns = data.Columns.Cast<DataColumn>().Where(c => table.Columns.ContainsKey(c.ColumnName)).ToList();
 
-                    string sql = string.Format("insert into {0} ({1}) values ({2})",
-                        table.TableName,
-                        string.Join(",", columns.Select(c => c.ColumnName)),
-                        string.Join(",", columns.Select((c, i) => "@p" + i)));
+                string sql = string.Format("insert into {0} ({1}) values ({2})",
+                    table.TableName,
+                    string.Join(",", columns.Select(c => c.ColumnName)),
+                    string.Join(",", columns.Select((c, i) => "@p" + i)));
 
-                    var rows = data.Rows.Cast<DataRow>()
-                        .Select(row => columns.Select(c => ConvertValue(row[c], table.Columns[c.ColumnName])).ToArray());
+                var rows = data.Rows.Cast<DataRow>()
+                    .Select(row => columns.Select(c => ConvertValue(row[c], table.Columns[c.ColumnName])).ToArray());
 
-                    int count = TargetDBHelper.ExecuteNonQueryInTransaction(sql, rows);
-                    helper.ReportMessage(string.Format("{0}[{1}]：已转换{2}条", table.DataTypeName, table.TableName, count));
-                }
-                catch (Exception ex)
-                {
-                    helper.ReportErr(ex);
-                    return Fail("转换数据表{0}失败，原因:{1}", table.TableName, ex.Message);
-                }
-            }
+                int count = TargetDBHelper.ExecuteNonQueryInTransaction(sql, rows);
+                helper.ReportMessage(string.Format("{0}[{1}]：已转换{2}条", table.DataTypeName, table.TableName, count));
+            });
+
+            if (!response.Success)
+                return response;
 
             foreach (var table in helper.TrasTableList.Values)
             {
