@@ -3,10 +3,13 @@
  * register as "System.Data.SqlClient". A connection string as DatabaseConfigModel writes it names
  * a folder (Data Source, a ",port" dropped) and a SQLite file <Initial Catalog>.db in it, opened
  * read-write and never created; the login is not checked. All SQL goes unchanged to SQLite.
+ * As on SQL Server, a column declared numeric, decimal, money or smallmoney is read as decimal.
  */
 using System;
+using System.Data;
 using System.Data.Common;
 using System.IO;
+using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 
 namespace SqlServer
@@ -52,6 +55,31 @@ namespace SqlServer
             if (string.IsNullOrEmpty(base.ConnectionString))
                 throw new InvalidOperationException("The ConnectionString property has not been initialized.");
             base.Open();
+        }
+
+        public override SqliteCommand CreateCommand()
+        {
+            return new SqlCommand { Connection = this, CommandTimeout = DefaultTimeout, Transaction = Transaction };
+        }
+    }
+
+    public sealed class SqlCommand : SqliteCommand
+    {
+        private static readonly Regex DecimalType = new Regex(@"^\s*(numeric|decimal|money|smallmoney)\b", RegexOptions.IgnoreCase);
+
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
+            using (var reader = ExecuteReader(behavior))
+            {
+                var table = new DataTable();
+                foreach (DataRow column in reader.GetSchemaTable().Rows)
+                {
+                    bool isDecimal = DecimalType.IsMatch(column["DataTypeName"].ToString());
+                    table.Columns.Add(column["ColumnName"].ToString(), isDecimal ? typeof(decimal) : (Type)column["DataType"]);
+                }
+                table.Load(reader);
+                return table.CreateDataReader();
+            }
         }
     }
 }

@@ -18,11 +18,11 @@ namespace DataConverter.Core.Tests
         {
             { "t_bd_branch_info", "branch_no TEXT, branch_name TEXT" },
             { "t_bd_item_brand", "brand_no TEXT, brand_name TEXT" },
-            { "t_bd_item_info", "item_no TEXT, item_name TEXT, price REAL" },
+            { "t_bd_item_info", "item_no TEXT, item_name TEXT, price numeric" },
             { "t_bd_item_element", "item_no TEXT, branch_no TEXT" },
             { "t_rm_vip_info", "card_id TEXT, vip_name TEXT, branch_no TEXT" },
-            { "t_im_branch_stock", "branch_no TEXT, item_no TEXT, stock_qty REAL" },
-            { "t_im_branch_cost", "branch_no TEXT, item_no TEXT, cost_price REAL" },
+            { "t_im_branch_stock", "branch_no TEXT, item_no TEXT, stock_qty numeric" },
+            { "t_im_branch_cost", "branch_no TEXT, item_no TEXT, cost_price numeric" },
             { "t_rm_tend_luggage_info", "luggage_no TEXT, branch_no TEXT" },
             { "t_rm_vip_storedinfo", "stored_no TEXT, branch_no TEXT" },
             { "t_rm_vip_stored", "card_id TEXT, branch_no TEXT" }

@@ -58,13 +58,14 @@ namespace DataConverter.Core.Tests
         }
 
         [Theory]
-        [InlineData(true, new[] { "0001|A|5.5" })]
-        [InlineData(false, new[] { "0001|A|2.5", "0002|A|3" })]
+        [InlineData(true, new[] { "0001|A|15.5" })]
+        [InlineData(false, new[] { "0001|A|10", "0002|A|4", "0003|A|1.5" })]
         public void HeadOfficeStockSumsTheBranches(bool isCreateHQStock, string[] expected)
         {
             using var db = new TestDatabases();
             db.Execute("EVMETOR_V2", "insert into t_bd_branch_info values ('0002', '一店'), ('0001', '总部')");
-            db.Execute("EVMETOR_V2", "insert into t_im_branch_stock values ('0001', 'A', 2.5), ('0002', 'A', 3)");
+            db.Execute("EVMETOR_V2", "insert into t_im_branch_stock values ('0001', 'A', 10), ('0002', 'A', 4), ('0003', 'A', 1.5)");
+            db.Execute("EVMETOR_V3", "insert into t_im_branch_stock values ('0009', 'OLD', 7)");
             db.Setting.IsCreateHQStock = isCreateHQStock;
 
             Assert.True(Transfer(db, new CollectingTransHelper(), "库存").Success);
