@@ -39,9 +39,11 @@ namespace EVMETOR.DataConverter.Startup
 
             WinMain localMainWindow = new WinMain(config.SystemMenus, null);
 
-            // The page is created only to borrow its icon for the main window.
+            // The page is created only to borrow its icon for the main window, then closed so that
+            // closing the main window ends the application.
             var localMainPage = new Views.TransMain();
             localMainWindow.Icon = localMainPage.Icon;
+            localMainPage.Close();
             
             // Run blocks until the application shuts down.
             application.Run(localMainWindow);

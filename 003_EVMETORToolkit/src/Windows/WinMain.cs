@@ -29,9 +29,6 @@ namespace EVMETOR.Toolkit.Windows
             var panel = new DockPanel();
             panel.Children.Add(menu);
             Content = panel;
-
-            // Windows created but never shown would otherwise keep the application running.
-            Closed += (s, e) => Application.Current.Shutdown();
         }
 
         private System.Windows.Controls.MenuItem CreateMenuItem(MenuItem item)
