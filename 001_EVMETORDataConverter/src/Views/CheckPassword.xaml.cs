@@ -2,6 +2,7 @@ using EVMETOR.Toolkit;
 using EVMETOR.Toolkit.Helpers;
 using EVMETOR.Toolkit.Windows;
 using System;
+using System.Configuration;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -44,7 +45,12 @@ namespace EVMETOR.DataConverter.Views
                 return;
             }
 
-            if (!password.Equals(DateTime.Now.ToString("yyyyMMdd")))
+            // The password is the SpecialPassword setting in the exe's config, or today's date
+            // (yyyyMMdd) while that setting is empty.
+            string specialPassword = ConfigurationManager.AppSettings["SpecialPassword"];
+            if (string.IsNullOrEmpty(specialPassword))
+                specialPassword = DateTime.Now.ToString("yyyyMMdd");
+            if (!password.Equals(specialPassword))
             {
                 this.Information("密码不正确！");
                 this.txtPassword.Focus();
@@ -80,9 +86,11 @@ namespace EVMETOR.DataConverter.Views
             string result = null;
             try
             {
-                WebClient wc = new WebClient();
-                wc.Encoding = Encoding.UTF8;
-                result = wc.DownloadString(url);
+                using (WebClient wc = new WebClient())
+                {
+                    wc.Encoding = Encoding.UTF8;
+                    result = wc.DownloadString(url);
+                }
             }
             catch (Exception ex)
             {
