@@ -277,7 +277,7 @@ namespace EVMETOR.DataConverter.Views
                 number = 8 - ent.Name.Length;
                 CheckBox checkBox = new CheckBox()
                 {
-                    Content = ent.Name.PadRight(number, ' '),
+                    Content = ent.Name.PadRight(ent.Name.Length + number, ' '),
                     Tag = ent.Name,
                     IsChecked = ent.IsTrans,
                     Margin = new Thickness(5, 2, 10, 2),
