@@ -210,9 +210,7 @@ namespace EVMETOR.DataConverter.Common
         /// </summary>
         public ResponseInfo GetRecoveryItemList(string ItemTableName, bool IsShowErrorData, string SelectValue)
         {
-            ResponseInfo response = localDBOperater.GetRecoveryItemList(ItemTableName,IsShowErrorData, SelectValue);
-
-            return response;
+            return localDBOperater.GetRecoveryItemList(ItemTableName,IsShowErrorData, SelectValue);
         }
 
         /// <summary>
@@ -220,9 +218,7 @@ namespace EVMETOR.DataConverter.Common
         /// </summary>
         public ResponseInfo UpateRecoveryItem(DataRecoveryInfo item)
         {
-            ResponseInfo response = localDBOperater.UpateRecoveryItem(item);
-
-            return response;
+            return localDBOperater.UpateRecoveryItem(item);
         }
 
         #endregion

@@ -129,8 +129,6 @@ namespace EVMETOR.DataConverter.Views
         /// </summary>
         private void ShowCobValueList()
         {
-            string tableName = String.Empty;
-
             if (this.cmbValues == null)
                 return;
 

@@ -1,6 +1,4 @@
-using DataConverter.Core;
 using DataConverter.Core.Model;
-using EVMETOR.Core;
 using EVMETOR.DataConverter.Common;
 using EVMETOR.DataConverter.ViewModels;
 using EVMETOR.Toolkit;
@@ -44,7 +42,7 @@ namespace EVMETOR.DataConverter.Views
             }
             DataRecoveryPage win = new DataRecoveryPage(transHelper);
             win.Owner = this;
-            var rt = win.ShowDialog();
+            win.ShowDialog();
         }
 
         private void SettingCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -264,7 +262,7 @@ namespace EVMETOR.DataConverter.Views
             int number = 0;
             foreach (var ent in listDataType)
             {
-                if ((!ent.IsShow))
+                if (!ent.IsShow)
                     continue;
                 #region 流水数据默认不转部分
                 if (ent.Name == "门店价格" || ent.Name == "库存" || ent.Name == "成本价" || ent.Name == "项目储值" || ent.Name == "寄存" || 
@@ -338,7 +336,6 @@ namespace EVMETOR.DataConverter.Views
             TransWorder.ProgressChanged += TransWorder_ProgressChanged;
             TransWorder.RunWorkerCompleted += TransWorder_RunWorkerCompleted;
             SetDataTypeList();
-            var conf = Singleton<Config>.Instance;
             this.btnOK.Focus();
         }
 
